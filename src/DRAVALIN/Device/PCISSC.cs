@@ -203,6 +203,7 @@ namespace DRAVALIN.Device
                 // This is set only after a full start. It lets the polling thread begin reading
                 // the card.
                 m_InitDone = true;
+                m_bActive = true;
 
                 return true;
             }
@@ -463,10 +464,17 @@ namespace DRAVALIN.Device
         #region API:SSORW05调用API关闭卡，释放API资源
         public override bool Release()
         {
-            if (m_bActive)
+            // Under the instance lock, so no poll is reading the card while it is closed; the
+            // flags make a second call, and the polling thread, leave the freed DLL alone.
+            lock (this)
             {
-                CloseSscnet();
-                SscApi.FreeLibraryDll();
+                if (m_bActive)
+                {
+                    m_bActive = false;
+                    m_InitDone = false;
+                    CloseSscnet();
+                    SscApi.FreeLibraryDll();
+                }
             }
             return true;
         }
@@ -1061,7 +1069,7 @@ namespace DRAVALIN.Device
                 {
                     status = 0;
                     // read Y3 or SSCNET-III/H to read the status bit.
-                    for (int i = 0; i < m_AxisNum; i++)
+                    for (int i = AXIS_MIN; i <= m_AxisNum; i++)
                     {
                         status = GetAxisStatus(i);
                         if (null != m_DelegateOnGetAxisStatus && null != this.m_SetupForm)
