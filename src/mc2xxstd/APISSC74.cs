@@ -239,4 +239,79 @@ namespace mc2xxstd
 
     [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
     internal delegate Int32 TYP_sscCheckTorqueLimitCrampOn(Int32 board_id, Int32 channel, Int32 axnum);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscClose(Int32 board_id);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscDriveStop(Int32 board_id, Int32 channel, Int32 axnum, Int32 timeout);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetAlarm(Int32 board_id, Int32 channel, Int32 axnum, Int16 kind, out UInt16 alarm_catg, out UInt16 alarm_code);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetCurrentCmdPositionFast(Int32 board_id, Int32 channel, Int32 axnum, out Int32 position);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetCurrentFbPositionFast(Int32 board_id, Int32 channel, Int32 axnum, out Int32 position);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetDriveFinStatus(Int32 board_id, Int32 channel, Int32 axnum, Int32 fin_type, out Int32 fin_status);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetIoStatusFast(Int32 board_id, Int32 channel, Int32 axnum, out Int16 data);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetLastError();
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetStatusBitSignalEx(Int32 board_id, Int32 channel, Int32 axnum, Int16 signal, out Int32 data);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscGetSystemStatusCode(Int32 board_id, Int32 channel, out Int16 status_code);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscHomeReturnStart(Int32 board_id, Int32 channel, Int32 axnum);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscIncStart(Int32 board_id, Int32 channel, Int32 axnum, Int32 amount, Int32 speed, Int16 actime, Int16 dctime);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscIntDisable(Int32 board_id, Int32 channel);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscIntEnable(Int32 board_id, Int32 channel);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscIntEnd(Int32 board_id);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscIntStart(Int32 board_id, Int16 priority);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscJogStart(Int32 board_id, Int32 channel, Int32 axnum, Int32 speed, Int16 actime, Int16 dctime, SByte dir);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscJogStop(Int32 board_id, Int32 channel, Int32 axnum);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscLoadAllParameterFromFlashROM(Int32 board_id, Int32 channel, Int32 timeout);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscOpen(Int32 board_id);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscReboot(Int32 board_id, Int32 channel, Int32 timeout);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscResetAlarm(Int32 board_id, Int32 channel, Int32 axnum, Int16 kind);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscSetCommandBitSignalEx(Int32 board_id, Int32 channel, Int32 axnum, Int16 signal, Int32 data);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscSetPointDataEx(Int32 board_id, Int32 channel, Int32 axnum, Int32 pntnum, ref PNT_DATA_EX pPntDataEx);
+
+    [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
+    internal delegate Int32 TYP_sscSystemStart(Int32 board_id, Int32 channel, Int32 timeout);
 }

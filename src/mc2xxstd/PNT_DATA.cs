@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace mc2xxstd
 {
@@ -20,6 +21,40 @@ namespace mc2xxstd
         public UInt16 dctime;
         public UInt16 dwell;
         public UInt16 subcmd;
+    }
+
+    //-------------------------------------------------------
+    //	定位情報(拡張)
+    //-------------------------------------------------------
+    /// <summary>
+    /// Passed by reference to sscSetPointDataEx; the stand-in in stubs/ declares the same layout.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct PNT_DATA_EX
+    {
+        public Int32 position;
+        public UInt32 speed;
+        public UInt16 actime;
+        public UInt16 dctime;
+        public UInt16 dwell;
+        public UInt16 subcmd;
+        public UInt16 s_curve;
+
+        public void Initialize()
+        {
+            this = new PNT_DATA_EX();
+        }
+    }
+
+    //-------------------------------------------------------
+    //	割り込みコールバック情報
+    //-------------------------------------------------------
+    /// <summary>
+    /// Named by CallBackFuncDelegate; no caller reads a member of it yet.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct INT_CB_DATA
+    {
     }
      #endregion
 }
