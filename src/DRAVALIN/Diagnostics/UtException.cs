@@ -1,0 +1,11 @@
+using System;
+
+namespace DRAVALIN.Diagnostics
+{
+    public class UtException : Exception
+    {
+        public UtException(string message) : base(message)
+        {
+        }
+    }
+}
