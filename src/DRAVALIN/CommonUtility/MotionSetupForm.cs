@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace DRAVALIN.CommonUtility
@@ -12,7 +11,6 @@ namespace DRAVALIN.CommonUtility
     {
         private MotionDevice m_Device;
         private ListView m_StatusList;
-        private Dictionary<int, ListViewItem> m_Rows = new Dictionary<int, ListViewItem>();
 
         public MotionSetupForm()
         {
@@ -65,12 +63,12 @@ namespace DRAVALIN.CommonUtility
 
         private void ShowAxisStatus(int AxisNo, UInt16 status)
         {
-            ListViewItem row;
-            if (!m_Rows.TryGetValue(AxisNo, out row))
+            // Each row is keyed by its axis number.
+            ListViewItem row = m_StatusList.Items[AxisNo.ToString()];
+            if (row == null)
             {
-                row = new ListViewItem(new string[] { AxisNo.ToString(), "", "", "", "", "", "" });
-                m_Rows[AxisNo] = row;
-                m_StatusList.Items.Add(row);
+                row = m_StatusList.Items.Add(AxisNo.ToString(), AxisNo.ToString(), -1);
+                row.SubItems.AddRange(new string[] { "", "", "", "", "", "" });
             }
             row.SubItems[1].Text = string.Format("0x{0:X4}", status);
             UInt16[] flags = { 0x0002, 0x4000, 0x0004, 0x0008, 0x0010 };
