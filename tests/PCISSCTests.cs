@@ -102,12 +102,13 @@ namespace DRAVALIN.Tests
         }
 
         [Fact]
-        public void CardInitial_MountsTheBoard_AndFailsOnAnotherBoard()
+        public void CardInitial_MountsTheBoard_AndFailsOnAnotherBoardOrARejectedParameter()
         {
             PCISSC.board_id = 1;
             int cardId = 0;
             Assert.False(Create(1).CardInitial(ref cardId));
             PCISSC.board_id = 0;
+            Assert.False(Create(1, "1,242,64", "40,242,64").CardInitial(ref cardId));
             Assert.True(Start(1).GetMounted());
         }
 
@@ -136,6 +137,9 @@ namespace DRAVALIN.Tests
             Assert.Equal(0, device.GetLastMessage());
 
             Assert.NotEqual(0, device.ServoON(40, 1));
+            Assert.NotEqual(0, device.GetLastMessage());
+            // The polling thread leaves the caller's last result alone.
+            Thread.Sleep(200);
             Assert.NotEqual(0, device.GetLastMessage());
         }
 

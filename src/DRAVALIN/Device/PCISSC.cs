@@ -332,7 +332,10 @@ namespace DRAVALIN.Device
 
             // These writes come after the flash load, so any parameter listed in the file replaces
             // its flash value. Both happen before sscSystemStart.
-            LoadFromFile(m_FilePath);
+            if (0 != LoadFromFile(m_FilePath))
+            {
+                return (-1);
+            }
 
 
             //	系统启动
@@ -765,19 +768,26 @@ namespace DRAVALIN.Device
         #region API:SSOPR45:Home回零动作
         /// <summary>
         /// Writes the home speed and ramp times, sets the direction in parameter 0x240, then starts
-        /// homing. It sets m_HomeDone so that the next MotionDone also checks bit 0x030C.
+        /// homing. A failed write or read returns its error before homing starts. It sets
+        /// m_HomeDone so that MotionDone also checks bit 0x030C.
         /// </summary>
         public override int HomeMove(int AxisNo, MOVE_DIR Dir, double dFASpeed = 0)
         {
-            SetHomeSpeed(AxisNo, (int)m_Velocity[AxisNo].HomeMaxVel);
-            SetHomeActTime(AxisNo, (Int16)m_Velocity[AxisNo].Accel);
-            SetHomeDctTime(AxisNo, (Int16)m_Velocity[AxisNo].Decel);
+            if (!SetHomeSpeed(AxisNo, (int)m_Velocity[AxisNo].HomeMaxVel)
+                || !SetHomeActTime(AxisNo, (Int16)m_Velocity[AxisNo].Accel)
+                || !SetHomeDctTime(AxisNo, (Int16)m_Velocity[AxisNo].Decel))
+            {
+                _lastMessage = -1;
+                return _lastMessage;
+            }
             Int16 data;
-            int nRet = SscApi.sscCheckParameter((Int32)board_id,
+            _lastMessage = SscApi.sscCheckParameter((Int32)board_id,
                                            (Int32)channel,
                                            (Int32)AxisNo,
                                            (Int16)System.Convert.ToInt32("240", 16),
                                            out data);
+            if (_lastMessage != 0)
+                return _lastMessage;
             // Both masks keep the high byte and bits 0 to 3, and both clear bits 5 to 7. Plus
             // keeps bit 4, while minus clears it. For example, 0x00F3 becomes 0x0013 for plus and
             // 0x0003 for minus.
@@ -794,7 +804,9 @@ namespace DRAVALIN.Device
                                            (Int32)AxisNo,
                                            (Int16)System.Convert.ToInt32("240", 16),
                                            data);
-                     
+            if (_lastMessage != 0)
+                return _lastMessage;
+
             _lastMessage = SscApi.sscHomeReturnStart((Int32)board_id,
                                                (Int32)channel,
                                                (Int32)AxisNo);
@@ -816,18 +828,19 @@ namespace DRAVALIN.Device
             // read Motor Alarm!
             ushort catg, code;
             int data;
+            Int32 nRet;
             if (m_InitDone == false)
                     return 0;
 
                 status = 0;
-                _lastMessage = SscApi.sscGetAlarm((Int32)board_id, (Int32)channel, AxisNo, (Int16)1, out catg, out code);
-                if (_lastMessage != 0 || catg > 0)
+                nRet = SscApi.sscGetAlarm((Int32)board_id, (Int32)channel, AxisNo, (Int16)1, out catg, out code);
+                if (nRet != 0 || catg > 0)
                 {
                     status |= (int)0x02;
                 }
 
-                _lastMessage = SscApi.sscGetAlarm((Int32)board_id, (Int32)channel, AxisNo, (Int16)2, out catg, out code);
-                if (_lastMessage != 0 || catg > 0)
+                nRet = SscApi.sscGetAlarm((Int32)board_id, (Int32)channel, AxisNo, (Int16)2, out catg, out code);
+                if (nRet != 0 || catg > 0)
                 {
                     status |= (int)0x02;
                 }
@@ -838,7 +851,7 @@ namespace DRAVALIN.Device
                 }                
 
                 // servo on/off
-                _lastMessage = SscApi.sscGetStatusBitSignalEx((Int32)board_id, (Int32)channel, AxisNo,
+                nRet = SscApi.sscGetStatusBitSignalEx((Int32)board_id, (Int32)channel, AxisNo,
                                                            (Int16)0x0301, out data);
                 if (data == 1)
                 {
@@ -847,7 +860,7 @@ namespace DRAVALIN.Device
 
                 //  read In pin!
                 Int16 outData = -1;
-                _lastMessage = SscApi.sscGetIoStatusFast((Int32)board_id, (Int32)channel, AxisNo, out outData);
+                nRet = SscApi.sscGetIoStatusFast((Int32)board_id, (Int32)channel, AxisNo, out outData);
                 bool bStatus1 = ((outData & 0x0001) > 0);
                 if (!bStatus1)
                 {
