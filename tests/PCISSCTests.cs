@@ -95,8 +95,6 @@ namespace DRAVALIN.Tests
             finally
             {
                 Console.SetOut(console);
-                // The failure came after the board was opened; close it for the other tests.
-                device.CloseSscnet();
             }
             Assert.Contains("SSC Card CardInitial Failed.", output.ToString());
         }
@@ -160,20 +158,20 @@ namespace DRAVALIN.Tests
         }
 
         [Fact]
-        public void Jog_MovesUntilStopMove()
+        public void Jog_MovesUntilStopMove_OnTheLastAxis()
         {
-            PCISSC device = Start(1);
-            device.Jog(1, MOVE_DIR.DIR_PLUS);
-            Assert.False(device.MotionDone(1));
-            double first = device.GetPosition(1);
+            PCISSC device = Start(32);
+            device.Jog(32, MOVE_DIR.DIR_PLUS);
+            Assert.False(device.MotionDone(32));
+            double first = device.GetPosition(32);
             Thread.Sleep(50);
-            Assert.True(device.GetPosition(1) > first);
+            Assert.True(device.GetPosition(32) > first);
 
-            device.StopMove(1);
-            Assert.True(device.MotionDone(1));
-            double stopped = device.GetPosition(1);
+            device.StopMove(32);
+            Assert.True(device.MotionDone(32));
+            double stopped = device.GetPosition(32);
             Thread.Sleep(50);
-            Assert.Equal(stopped, device.GetPosition(1));
+            Assert.Equal(stopped, device.GetPosition(32));
         }
 
         [Fact]

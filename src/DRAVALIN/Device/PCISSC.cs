@@ -48,7 +48,7 @@ namespace DRAVALIN.Device
 
         /// <summary>
         /// Holds one flag per axis, indexed by AxisNo, that tells StopMove whether the last command
-        /// was a jog. AxisNo must be 0 to 31, or the array access throws.
+        /// was a jog. AxisNo must be 0 to 32, or the array access throws.
         /// </summary>
         private bool[] mJogMove;
         //for thread
@@ -84,8 +84,8 @@ namespace DRAVALIN.Device
             m_IsTerminate = false;
 
             m_CardNum = 0;
-            mJogMove = new bool[AXIS_MAX];
-            for (int axis = 0; axis < AXIS_MAX; axis++)
+            mJogMove = new bool[AXIS_MAX + 1];
+            for (int axis = 0; axis <= AXIS_MAX; axis++)
                 mJogMove[axis] = false;
             m_ReadWaitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             m_ReadWaitHandleExist = new AutoResetEvent(false);
@@ -108,8 +108,9 @@ namespace DRAVALIN.Device
 
             if (m_Thread != null)
             {
-                // ThreadProc sets this event only when it leaves its loop through the while test.
-                if (m_ReadWaitHandleExist.WaitOne(500))
+                // ThreadProc sets this event when it leaves its loop; if it has not within 500 ms,
+                // the thread is aborted.
+                if (!m_ReadWaitHandleExist.WaitOne(500))
                     m_Thread.Abort();
                 m_Thread.Join();
             }
@@ -173,9 +174,9 @@ namespace DRAVALIN.Device
         private bool m_InitDone = false;
         
         /// <summary>
-        /// The DLL must be loaded before any ssc call. If StartSscnet fails, the card is closed and
-        /// the DLL is freed, so a later call starts from scratch. Any exception is logged and
-        /// reported as false.
+        /// The DLL must be loaded before any ssc call. If StartSscnet fails or throws, the card is
+        /// closed and the DLL is freed, so a later call starts from scratch. Any exception is
+        /// logged and reported as false.
         /// </summary>
         public override bool CardInitial(ref int CardID_InBit, int Manual_ID = 0)
         {
@@ -210,6 +211,8 @@ namespace DRAVALIN.Device
             catch
             {
                 DRAVALIN.Diagnostics.UtLogHandler.Instance().HandleError(new DRAVALIN.Diagnostics.UtException("SSC Card CardInitial Failed."),null);
+                CloseSscnet();
+                SscApi.FreeLibraryDll();
                 return false;
             }                        
         }
@@ -672,23 +675,24 @@ namespace DRAVALIN.Device
 
         #region API:SSOPR31:轴是否已经停止
         /// <summary>
-        /// After HomeMove, the first call also requires status bit 0x030C to read 1. That call
-        /// clears the homing flag even when it returns false, so every later call checks only the
-        /// drive-finish status. Any API error counts as not done.
+        /// After HomeMove, each call also requires status bit 0x030C to read 1, until a call
+        /// returns true and clears the homing flag. Any API error counts as not done.
         /// </summary>
         public override bool MotionDone(int AxisNo)
         {
             if (m_HomeDone == true)
             {
                 int Hzs;             
-                m_HomeDone = false;
                 _lastMessage = SscApi.sscGetStatusBitSignalEx((Int32)board_id, (Int32)channel, (Int32)AxisNo, 
                     (Int16)0x030C, out Hzs);
                 if (_lastMessage == 0 && Hzs == 1)
                 {
                     _lastMessage = SscApi.sscGetDriveFinStatus((Int32)board_id, (Int32)channel, (Int32)AxisNo, 4, out Hzs);
                     if (_lastMessage == 0 && Hzs == 1)
+                    {
+                        m_HomeDone = false;
                         return (true);
+                    }
                     else
                         return (false);
                 }
@@ -1075,7 +1079,7 @@ namespace DRAVALIN.Device
                 // Checked again after the wait, so a Dispose during the wait does not cause one
                 // more poll of the card.
                 if (m_IsTerminate)
-                    return;
+                    break;
                 // The instance lock is held for the whole pass, so other code that locks this
                 // object cannot interleave with a poll.
                 lock (this)
