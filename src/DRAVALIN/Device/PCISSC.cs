@@ -55,7 +55,7 @@ namespace DRAVALIN.Device
         private bool m_IsTerminate = false;
         private Thread m_Thread = null;
         private EventWaitHandle m_ReadWaitHandle = null;
-        private AutoResetEvent m_ReadWaitHandleExist = null;
+        private AutoResetEvent m_ReadWaitHandleExit = null;
 
         private MotionSetupForm m_SetupForm;
 
@@ -88,7 +88,7 @@ namespace DRAVALIN.Device
             for (int axis = 0; axis <= AXIS_MAX; axis++)
                 mJogMove[axis] = false;
             m_ReadWaitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
-            m_ReadWaitHandleExist = new AutoResetEvent(false);
+            m_ReadWaitHandleExit = new AutoResetEvent(false);
 
             // Polling starts here, before CardInitial. GetAxisStatus returns 0 until m_InitDone is
             // set, so no card reads happen before the card is started.
@@ -110,13 +110,13 @@ namespace DRAVALIN.Device
             {
                 // ThreadProc sets this event when it leaves its loop; if it has not within 500 ms,
                 // the thread is aborted.
-                if (!m_ReadWaitHandleExist.WaitOne(500))
+                if (!m_ReadWaitHandleExit.WaitOne(500))
                     m_Thread.Abort();
                 m_Thread.Join();
             }
 
             m_ReadWaitHandle = null;
-            m_ReadWaitHandleExist = null;
+            m_ReadWaitHandleExit = null;
             m_Thread = null;
 
             Release();
@@ -682,13 +682,13 @@ namespace DRAVALIN.Device
         {
             if (m_HomeDone == true)
             {
-                int Hzs;             
+                int data;             
                 _lastMessage = SscApi.sscGetStatusBitSignalEx((Int32)board_id, (Int32)channel, (Int32)AxisNo, 
-                    (Int16)0x030C, out Hzs);
-                if (_lastMessage == 0 && Hzs == 1)
+                    (Int16)0x030C, out data);
+                if (_lastMessage == 0 && data == 1)
                 {
-                    _lastMessage = SscApi.sscGetDriveFinStatus((Int32)board_id, (Int32)channel, (Int32)AxisNo, 4, out Hzs);
-                    if (_lastMessage == 0 && Hzs == 1)
+                    _lastMessage = SscApi.sscGetDriveFinStatus((Int32)board_id, (Int32)channel, (Int32)AxisNo, 4, out data);
+                    if (_lastMessage == 0 && data == 1)
                     {
                         m_HomeDone = false;
                         return (true);
@@ -700,9 +700,9 @@ namespace DRAVALIN.Device
             }
             else
             {
-                int Zin;
-                _lastMessage = SscApi.sscGetDriveFinStatus((Int32)board_id, (Int32)channel, (Int32)AxisNo, 4, out Zin);
-                if (_lastMessage == 0 && Zin == 1)
+                int finStatus;
+                _lastMessage = SscApi.sscGetDriveFinStatus((Int32)board_id, (Int32)channel, (Int32)AxisNo, 4, out finStatus);
+                if (_lastMessage == 0 && finStatus == 1)
                     return (true);
                 else
                     return (false);
@@ -1100,7 +1100,7 @@ namespace DRAVALIN.Device
                 }
             }
 
-            m_ReadWaitHandleExist.Set();
+            m_ReadWaitHandleExit.Set();
         }
         #endregion
 
