@@ -241,11 +241,6 @@ namespace DRAVALIN.Device
             }
 
             Int32 nRet;
-            Int32[] AxisTbl = new Int32[AXIS_MAX]; //Max 32
-            for (int i = 0; i < (int)AXIS_MAX; i++)
-            {
-                AxisTbl[i] = 0;
-            }
             PRM_TBL	tbl;
             for (int i = 0; i < LinesOfFile.Count; i++)
             {
@@ -509,10 +504,10 @@ namespace DRAVALIN.Device
         public override double GetPosition(int AxisNo)
         {
             int CurrentFbPosition = -1;
-            Int32 nRet = SscApi.sscGetCurrentFbPositionFast((Int32)board_id,
-                                                         (Int32)channel,
-                                                         (Int32)AxisNo,
-                                                         out CurrentFbPosition);
+            SscApi.sscGetCurrentFbPositionFast((Int32)board_id,
+                                               (Int32)channel,
+                                               (Int32)AxisNo,
+                                               out CurrentFbPosition);
             return CurrentFbPosition;
         }
         #endregion
@@ -521,26 +516,24 @@ namespace DRAVALIN.Device
         public override int GetCommand(int AxisNo)
         {
             int CurrentCmdPosition = -1;
-            Int32 nRet = SscApi.sscGetCurrentCmdPositionFast((Int32)board_id,
-                                                     (Int32)channel,
-                                                     (Int32)AxisNo,
-                                                     out CurrentCmdPosition);
+            SscApi.sscGetCurrentCmdPositionFast((Int32)board_id,
+                                                (Int32)channel,
+                                                (Int32)AxisNo,
+                                                out CurrentCmdPosition);
             return CurrentCmdPosition;
         }
         #endregion
         #region API:SSCAR77:GetPosErrCounter    获取位置误差寄存器
         public override int GetPosErrCounter(int AxisNo)
         {
-            int Ans = 0;
-            return Ans;
+            return 0;
         }
         #endregion
 
         #region API:SSCAR79:GetPosTarget    获取命令位置
         public override double GetPosTarget(int AxisNo)
         {
-            double Ans = 0;
-            return Ans;
+            return 0;
         }
         #endregion
 
@@ -865,20 +858,17 @@ namespace DRAVALIN.Device
                 //  read In pin!
                 Int16 outData = -1;
                 nRet = SscApi.sscGetIoStatusFast((Int32)board_id, (Int32)channel, AxisNo, out outData);
-                bool bStatus1 = ((outData & 0x0001) > 0);
-                if (!bStatus1)
+                if ((outData & 0x0001) == 0)
                 {
                     status |= (int)0x0004/*motion_Mask_ALARM*/;
                 }
 
-                bool bStatus2 = ((outData & 0x0002) > 0);
-                if (!bStatus2)
+                if ((outData & 0x0002) == 0)
                 {
                     status |= (int)0x0008/*motion_Mask_NEG*/;
                 }
 
-                bool bStatus3 = ((outData & 0x0004) > 0);
-                if (!bStatus3)
+                if ((outData & 0x0004) == 0)
                 {
                     status |= (int)0x0010/*motion_Mask_POS*/;
                 }
