@@ -168,7 +168,7 @@ namespace DRAVALIN.Device
                 this.m_SetupForm.SetMotionStage(this);
             }
 
-            return (iSetupForm)this.m_SetupForm;
+            return this.m_SetupForm;
         }
 
         private bool m_InitDone = false;
@@ -363,9 +363,9 @@ namespace DRAVALIN.Device
             // Axis numbers passed to the API are 1-based: bit i of exist_axis selects axis i + 1.
             // For each selected axis, type 2 is checked first and then type 1, and the first alarm
             // found aborts the start.
-            for (int i = 0; i < (int)AXIS_MAX; i++)
+            for (int i = 0; i < AXIS_MAX; i++)
             {
-                if (((int)exist_axis & (1 << i)) == 0)
+                if ((exist_axis & (1 << i)) == 0)
                 {
                     continue;
                 }
@@ -833,18 +833,18 @@ namespace DRAVALIN.Device
                 nRet = SscApi.sscGetAlarm((Int32)board_id, (Int32)channel, AxisNo, (Int16)1, out catg, out code);
                 if (nRet != 0 || catg > 0)
                 {
-                    status |= (int)0x02;
+                    status |= 0x02;
                 }
 
                 nRet = SscApi.sscGetAlarm((Int32)board_id, (Int32)channel, AxisNo, (Int16)2, out catg, out code);
                 if (nRet != 0 || catg > 0)
                 {
-                    status |= (int)0x02;
+                    status |= 0x02;
                 }
 
                 if (GetMounted() != true)
                 {
-                    status |= (int)0x02;
+                    status |= 0x02;
                 }                
 
                 // servo on/off
@@ -852,7 +852,7 @@ namespace DRAVALIN.Device
                                                            (Int16)0x0301, out data);
                 if (data == 1)
                 {
-                    status |= (int)0x4000/*motion_Mask_SERVO_ON*/;
+                    status |= 0x4000/*motion_Mask_SERVO_ON*/;
                 }                                
 
                 //  read In pin!
@@ -860,17 +860,17 @@ namespace DRAVALIN.Device
                 nRet = SscApi.sscGetIoStatusFast((Int32)board_id, (Int32)channel, AxisNo, out outData);
                 if ((outData & 0x0001) == 0)
                 {
-                    status |= (int)0x0004/*motion_Mask_ALARM*/;
+                    status |= 0x0004/*motion_Mask_ALARM*/;
                 }
 
                 if ((outData & 0x0002) == 0)
                 {
-                    status |= (int)0x0008/*motion_Mask_NEG*/;
+                    status |= 0x0008/*motion_Mask_NEG*/;
                 }
 
                 if ((outData & 0x0004) == 0)
                 {
-                    status |= (int)0x0010/*motion_Mask_POS*/;
+                    status |= 0x0010/*motion_Mask_POS*/;
                 }
 
                 return (UInt16)status;                            

@@ -30,7 +30,7 @@ namespace DRAVALIN.Device
         /// </summary>
         public UTBaseDevice CreateInstance()
         {
-            return (UTBaseDevice) new PCISSC();
+            return new PCISSC();
 
         }
     }
